@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Windows.Forms;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace ListwarePlus.Framework
 {
@@ -99,5 +104,117 @@ namespace ListwarePlus.Framework
         /// </summary>
         bool ServiceFinished { get; set; }
         bool InputRecordsFinished { get; set; }
+    }
+
+    /// <summary>
+    /// Base of all services: the settings come from the service's entry in MainForm.wsConfigs,
+    /// keyed by the class name, and one batch at a time goes to Endpoint as JSON.
+    /// </summary>
+    public abstract class AbstractWS : IWS
+    {
+        public string Endpoint { get; set; }
+        public HTTP RequestType { get; set; }
+        public Dictionary<string, string> ServiceOptions { get; set; }
+        public Dictionary<string, List<string>> SettingsList { get; set; }
+        public string[] InputColumns { get; set; }
+        public string[] OutputColumns { get; set; }
+        public int MaxRecordsPerRequest { get; set; } = 10;
+        public Batch OutputBatch { get; set; }
+        public Dictionary<string, List<string>> GroupDict { get; set; }
+        public HashSet<string> Mandatory { get; set; }
+        public bool ErrorStatus { get; set; }
+        public string StatusMessage { get; set; }
+        public string UserLicense { get; set; }
+        public bool OneToOne { get; set; }
+        public bool NeedsAllRecords { get; set; }
+        public bool ServiceFinished { get; set; }
+        public bool InputRecordsFinished { get; set; }
+
+        protected AbstractWS()
+        {
+            WSConfig settings = MainForm.wsConfigs[GetType().Name];
+            Endpoint = settings.Endpoint;
+            RequestType = settings.RequestType;
+            MaxRecordsPerRequest = settings.MaxRecordsPerRequest;
+            OneToOne = settings.OneToOne;
+            InputColumns = settings.InputColumns;
+            OutputColumns = settings.OutputColumns;
+            ServiceOptions = new Dictionary<string, string>(settings.ServiceOptions);
+        }
+
+        /// <summary>
+        /// Each record goes with its index in the batch as RecordID and the values of the input
+        /// fields that MainForm.inputAliases maps to a header. Returns the seconds waited for the
+        /// answer; a failed request sets ErrorStatus and leaves no output records.
+        /// </summary>
+        public double SendToService(Record[] inputRecords)
+        {
+            ErrorStatus = false;
+            OutputBatch = new Batch { inputRecords = inputRecords, outputRecords = new Record[0] };
+            JArray records = new JArray();
+            for (int i = 0; i < inputRecords.Length; i++)
+            {
+                JObject record = new JObject { ["RecordID"] = i.ToString() };
+                foreach (string field in InputColumns)
+                {
+                    string header, value;
+                    if (MainForm.inputAliases.TryGetValue(field, out header) && inputRecords[i].fieldAndData.TryGetValue(header, out value))
+                    {
+                        record[field] = value;
+                    }
+                }
+                records.Add(record);
+            }
+
+            Stopwatch watch = Stopwatch.StartNew();
+            try
+            {
+                string response;
+                using (WebClient client = new WebClient { Encoding = Encoding.UTF8 })
+                {
+                    if (RequestType == HTTP.GET)
+                    {
+                        // A GET carries one record; its fields stand beside the other names.
+                        string query = "CustomerID=" + Uri.EscapeDataString(UserLicense ?? "")
+                                     + "&Options=" + Uri.EscapeDataString(string.Join(";", ServiceOptions.Select(o => o.Key + ":" + o.Value)))
+                                     + "&Columns=" + Uri.EscapeDataString(string.Join(",", OutputColumns));
+                        foreach (JProperty field in records.Count > 0 ? ((JObject)records[0]).Properties() : Enumerable.Empty<JProperty>())
+                        {
+                            query += "&" + field.Name + "=" + Uri.EscapeDataString((string)field.Value);
+                        }
+                        response = client.DownloadString(Endpoint + "?" + query);
+                    }
+                    else
+                    {
+                        JObject body = new JObject
+                        {
+                            ["CustomerID"] = UserLicense,
+                            ["Options"] = JObject.FromObject(ServiceOptions),
+                            ["Columns"] = new JArray(OutputColumns),
+                            ["Records"] = records
+                        };
+                        client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                        response = client.UploadString(Endpoint, body.ToString(Formatting.None));
+                    }
+                }
+                JObject answer = JObject.Parse(response);
+                StatusMessage = (string)answer["TransmissionResults"] ?? "";
+                OutputBatch.outputRecords = ((JArray)answer["Records"] ?? new JArray()).Select(r =>
+                {
+                    Record output = new Record();
+                    foreach (JProperty field in ((JObject)r).Properties())
+                    {
+                        output.fieldAndData["MD_" + field.Name] = (string)field.Value;
+                    }
+                    return output;
+                }).ToArray();
+            }
+            catch (Exception ex) when (ex is WebException || ex is JsonException)
+            {
+                ErrorStatus = true;
+                StatusMessage = ex.Message;
+            }
+            return watch.Elapsed.TotalSeconds;
+        }
     }
 }
