@@ -905,4 +905,160 @@ namespace ListwarePlus.Reporting
             GraphicOnlyCodes.Add("Email-M"); // Silences non-relevant data
         }
     }
+    // Valid Address Levels
+    public class AddressChart : SmartChart
+    {
+        public AddressChart(Job j, string name) : base(j, name) { }
+
+        public override void Calculate()
+        {
+            int bucket_as01, bucket_as02, bucket_as03, addr_invalid = 0, addr_deltas;
+            Results.TryGetValue("AS01", out bucket_as01);
+            Results.TryGetValue("AS02", out bucket_as02);
+            Results.TryGetValue("AS03", out bucket_as03);
+            foreach (KeyValuePair<string, int> item in GroupResults)
+            {
+                if (item.Key.Contains("AE"))
+                {
+                    addr_invalid += item.Value;
+                }
+            }
+            // Records with no address line in or out are missing. A missing key leaves 0, so then
+            // every record counts as missing.
+            Deltas.TryGetValue("AddressLine1-T", out addr_deltas);
+
+            Source.Add("AS01", bucket_as01);
+            Source.Add("AS02", bucket_as02);
+            Source.Add("AS03", bucket_as03);
+            Source.Add("Address-I", addr_invalid);
+            Source.Add("AddressLine1-M", Total - addr_deltas);
+        }
+    }
+    // Verified Address Levels (global)
+    public class GlobalAddressChart : SmartChart
+    {
+        public GlobalAddressChart(Job j, string name) : base(j, name) { }
+
+        public override void Calculate()
+        {
+            int bucket_av2 = 0, bucket_av1 = 0, addr_invalid = 0;
+            foreach (KeyValuePair<string, int> item in GroupResults)
+            {
+                // AV2x is checked before AV1x and AE, so each key counts in one bucket only.
+                if (item.Key.Contains("AV2"))
+                {
+                    bucket_av2 += item.Value;
+                }
+                else if (item.Key.Contains("AV1"))
+                {
+                    bucket_av1 += item.Value;
+                }
+                else if (item.Key.Contains("AE"))
+                {
+                    addr_invalid += item.Value;
+                }
+            }
+            Source.Add("Address-V", bucket_av2);
+            Source.Add("Address-P", bucket_av1);
+            Source.Add("Address-I", addr_invalid);
+        }
+    }
+    // Geocoding Levels
+    public class GeocodingChart : SmartChart
+    {
+        public GeocodingChart(Job j, string name) : base(j, name) { }
+
+        public override void Calculate()
+        {
+            int geo_invalid = 0;
+            // Each GS code gets its own slice, in code order. All GE codes share one.
+            foreach (KeyValuePair<string, int> item in Results)
+            {
+                if (item.Key.StartsWith("GS"))
+                {
+                    Source.Add(item.Key, item.Value);
+                }
+                else if (item.Key.StartsWith("GE"))
+                {
+                    geo_invalid += item.Value;
+                }
+            }
+            Source.Add("Geocode-I", geo_invalid);
+        }
+    }
+    // Address Uplifts
+    public class AddressUpliftsChart : SmartChart
+    {
+        public AddressUpliftsChart(Job j, string name) : base(j, name)
+        {
+            ChartType = ReportGenerator.BAR;
+        }
+
+        public override void Calculate()
+        {
+            foreach (string code in new List<string> { "AC01", "AC02", "AC03", "AC10", "AC11" })
+            {
+                int count;
+                Results.TryGetValue(code, out count);
+                Source.Add(code, count);
+            }
+        }
+    }
+    // Contact Data Append Rates
+    public class ContactAppendChart : SmartChart
+    {
+        public ContactAppendChart(Job j, string name) : base(j, name)
+        {
+            ChartType = ReportGenerator.BAR;
+        }
+
+        public override void Calculate()
+        {
+            foreach (string key in new List<string> { "NameFull-A", "AddressLine1-A", "Phone-A", "Email-A" })
+            {
+                int count;
+                Deltas.TryGetValue(key, out count);
+                Source.Add(key, count);
+            }
+        }
+    }
+    // PropertyLookup Match Levels
+    public class PropertyMatchChart : SmartChart
+    {
+        public PropertyMatchChart(Job j, string name) : base(j, name) { }
+
+        public override void Calculate()
+        {
+            int bucket_ys01, bucket_ys02;
+            Results.TryGetValue("YS01", out bucket_ys01);
+            Results.TryGetValue("YS02", out bucket_ys02);
+            Source.Add("YS01", bucket_ys01);
+            Source.Add("YS02", bucket_ys02);
+            Source.Add("Property-M", Total - (bucket_ys01 + bucket_ys02));
+        }
+    }
+    // Address Types
+    public class AddressTypeChart : SmartChart
+    {
+        public AddressTypeChart(Job j, string name) : base(j, name) { }
+
+        public override void Calculate()
+        {
+            // A missing "AddressType" key throws KeyNotFoundException. Codes other than S and P
+            // are skipped.
+            Bucket bucket = new Bucket(new List<string> { "Address-S", "Address-P" });
+            foreach (string code in ExtraData["AddressType"])
+            {
+                string key = "Address-" + code.Trim();
+                if (bucket.DataCounts.ContainsKey(key))
+                {
+                    bucket.DataCounts[key]++;
+                }
+            }
+            foreach (string key in bucket.Legend)
+            {
+                Source.Add(key, bucket.DataCounts[key]);
+            }
+        }
+    }
 }
