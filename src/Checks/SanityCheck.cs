@@ -236,6 +236,12 @@ namespace ListwarePlus.Checks
                                     }
                                     else
                                     {
+                                        // The first row is the header; reading it as such lets
+                                        // the data shift preview map a bad row's fields to it.
+                                        if (record == 0)
+                                        {
+                                            csv.ReadHeader();
+                                        }
                                         // Progress is reported on record 0 and then every 10,000
                                         // records, as bytes read over file length.
                                         if (record % 10000 == 0)
@@ -265,15 +271,15 @@ namespace ListwarePlus.Checks
                     // record is the count of rows read before the failing one, which makes it that
                     // row's zero-based position with the header at 0.
                     alert.Message += "\r\n" + $"Record: {record}\r\n"
-                                          + $"Expected fieldcount: {csv.ColumnCount}\r\n"
+                                          + $"Expected fieldcount: {csv.HeaderRecord.Length}\r\n"
                                           + $"Record {record} fieldcount: {csv.Parser.RawRecord.Split(new char[] { delimiter[0] }).Count()}\r\n"
                                           + "\r\nMapped Record:\r\n"
                                           + lineWithHeaderMap(csv.HeaderRecord, csv.Parser.RawRecord, delimiter) + "\r\n";
                 }
                 catch(Exception)
                 {
-                    // The preview reads the disposed reader's state and can throw, in which case
-                    // only this short note is added.
+                    // When the preview cannot be built from the reader's state, only this short
+                    // note is added.
                     config["critical"]["Data Shift"].Message += "\r\nCould not load the data shift preview";
                 }
                 return;
@@ -351,9 +357,15 @@ namespace ListwarePlus.Checks
         /// </summary>
         private void SetFileEncoding()
         {
-            // A failed detection leaves Detected null and throws here, before encoding is set.
+            // A failed detection leaves Detected null; the encoding then stays unset so that
+            // GetFileEncoding prompts for it.
             var Charset = UtfUnknown.CharsetDetector.DetectFromFile(inputFile);
             var Detected = Charset.Detected;
+            if (Detected == null)
+            {
+                this.encoding = null;
+                return;
+            }
             this.encoding = Detected.Encoding;
             this.config["suspicious"]["Encoding Problem"].Message = "Your file is encoded in " + Detected.EncodingName.ToUpper() + ". The output file will be encoded in UTF-8.";
             Program.errorLog.Encoding = Detected.EncodingName;
