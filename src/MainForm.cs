@@ -104,7 +104,7 @@ namespace ListwarePlus
             }
             foreach (string field in header)
             {
-                inputColumnsCheckedListBox.Items.Add(field, checkedColumns.Contains(field));
+                inputColumnsCheckedListBox.SetItemChecked(inputColumnsCheckedListBox.Items.Add(field), checkedColumns.Contains(field));
             }
         }
 
@@ -120,7 +120,7 @@ namespace ListwarePlus
             outputColumnsCheckedListBox.Items.Clear();
             foreach (string column in settings.OutputColumns)
             {
-                outputColumnsCheckedListBox.Items.Add(column, true);
+                outputColumnsCheckedListBox.SetItemChecked(outputColumnsCheckedListBox.Items.Add(column), true);
             }
             optionsTextBox.Lines = settings.ServiceOptions.Select(o => o.Key + ":" + o.Value).ToArray();
             fillInputColumns();
