@@ -204,6 +204,7 @@ namespace ListwarePlus
             check.inputFile = inputFileTextBox.Text;
             check.stopThread = false;
             check.inputRecordCount = 0;
+            check.outputRecordCount = 0;
             cancelled = false;
             setBusy(true);
             Program.AppendStatusText("Checking " + check.inputFile + " ...", true);

@@ -1,6 +1,6 @@
 // Stand-in for the outside data-quality web services. It listens on loopback (localhost) only,
 // so the program can run and be tested here; it is not the real service. Every result code and
-// output value is computed from the record received, by the rules in shared/design.md.
+// output value is computed from the record received.
 using System;
 using System.Collections.Generic;
 using System.IO;

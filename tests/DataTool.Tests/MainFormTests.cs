@@ -108,18 +108,20 @@ namespace DataTool.Tests
         {
             using (MainForm form = Env.Window())
             {
-                Env.Set(form, Env.TempFile("people.csv", People(2)), "Personator", "");
-                int before = Entries("ErrorLogs_Stats.json");
-                string status = Env.Click(form, "runButton");
-                Assert.Contains("Transmission Result: SE01", status);
-                Assert.Equal(before + 1, Entries("ErrorLogs_Stats.json"));
-
                 string input = Env.TempFile("deeds.csv", "RecordID,Address,Zip\r\n1,1 Main St,62701\r\n2,2 Main St,\r\n");
                 Env.Set(form, input, "PropertyLookupDeeds");
-                status = Env.Click(form, "runButton");
+                string status = Env.Click(form, "runButton");
                 Assert.Contains("Received GE02 error(s) in the response.", status);
                 Assert.Contains("Done: 2 records", status);
                 Assert.Equal(3, File.ReadAllLines(Path.Combine(Path.GetDirectoryName(input), "deeds_Output.csv")).Length);
+
+                // The halted run after it logs its own output count, not the earlier run's.
+                Env.Set(form, Env.TempFile("people.csv", People(2)), "Personator", "");
+                int before = Entries("ErrorLogs_Stats.json");
+                status = Env.Click(form, "runButton");
+                Assert.Contains("Transmission Result: SE01", status);
+                Assert.Equal(before + 1, Entries("ErrorLogs_Stats.json"));
+                Assert.Equal(0, (int)JArray.Parse(File.ReadAllText(Path.Combine("DataAgg", "ErrorLogs_Stats.json"))).Last["OutputRecordCount"]);
             }
         }
 
