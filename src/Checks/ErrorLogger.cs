@@ -97,7 +97,7 @@ namespace ListwarePlus.Checks
             errorLogsPath = MainForm.wsConfigs["ErrorLogs"].DataAggPath;
             if (File.Exists(errorLogsPath))
             {
-                string raw = File.ReadAllText(errorLogsPath, Encoding.Default);                
+                string raw = File.ReadAllText(errorLogsPath, Encoding.UTF8);                
                 logs = JsonConvert.DeserializeObject<List<ErrorLog>>(raw);
             }
             else
@@ -116,20 +116,6 @@ namespace ListwarePlus.Checks
         public void AddErrorLog(ErrorLog err)
         {
             
-            // The ID is the last entry's ID plus one, not the count plus one; with IDs 1, 2 and 5
-            // loaded, the next one is 6.
-            int currentErrorLogID;
-            if (logs.Count == 0)
-            {
-                currentErrorLogID = 1;
-            }
-            else
-            {
-                // This read happens before the writer lock is taken, so two callers at once can
-                // pick the same ID.
-                currentErrorLogID = logs[logs.Count - 1].ErrorLogID + 1;
-            }
-
             string AppDataPath = Path.GetDirectoryName(errorLogsPath);
             
 
@@ -140,6 +126,19 @@ namespace ListwarePlus.Checks
 
                 // int.MaxValue as the timeout means waiting for the lock with no practical limit.
                 loggerLock.AcquireWriterLock(int.MaxValue);
+
+                // The ID is the last entry's ID plus one, not the count plus one; with IDs 1, 2
+                // and 5 loaded, the next one is 6. It is read under the writer lock, so two
+                // callers at once get different IDs.
+                int currentErrorLogID;
+                if (logs.Count == 0)
+                {
+                    currentErrorLogID = 1;
+                }
+                else
+                {
+                    currentErrorLogID = logs[logs.Count - 1].ErrorLogID + 1;
+                }
 
                 err.ErrorLogID = currentErrorLogID;
                 logs.Add(err);

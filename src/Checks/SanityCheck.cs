@@ -84,7 +84,7 @@ namespace ListwarePlus.Checks
 
         public void LoadErrorConfig()
         {
-            string raw = File.ReadAllText(errorConfig, Encoding.Default);
+            string raw = File.ReadAllText(errorConfig, Encoding.UTF8);
             config = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, ConfigSetting>>>(raw);
         }
 
@@ -174,7 +174,8 @@ namespace ListwarePlus.Checks
             // Opens a new reader just for the header line; the first delimiter character splits it
             // without quote handling, so a quoted header holding the delimiter breaks into extra
             // fields.
-            string firstLine = new StreamReader(inputFile).ReadLine();
+            string firstLine;
+            using (StreamReader r = new StreamReader(inputFile)) { firstLine = r.ReadLine(); }
 
             headerFields = firstLine.Split(new char[] { delimiter[0] }).ToList<string>();
 
@@ -451,7 +452,8 @@ namespace ListwarePlus.Checks
         {
             if(GetStatus("Missing Record ID"))
             {
-                string firstLine = new StreamReader(inputFile).ReadLine();
+                string firstLine;
+                using (StreamReader r = new StreamReader(inputFile)) { firstLine = r.ReadLine(); }
                 bool found = false;
                 // Header names are lowercased before lookup, so the candidate list must be
                 // lowercase; the first match wins.
