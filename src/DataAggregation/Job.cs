@@ -6,6 +6,7 @@ using System.Data.OleDb;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -310,7 +311,7 @@ namespace ListwarePlus.DataAggregation
             {
                 for (int i = 0; i < newBatch.outputRecords.Count(); i++)
                 {
-                    RecordsReceived++;
+                    Interlocked.Increment(ref RecordsReceived);
                     Record inputRec = newBatch.inputRecords[i];
                     Record outputRec = newBatch.outputRecords[i];
 
@@ -516,6 +517,7 @@ namespace ListwarePlus.DataAggregation
             string results_old = File.ReadAllText(dataLogs);
             try {
                 dynamic existingEntries = JsonConvert.DeserializeObject(results_old);
+                isNewFile = true;
                 foreach (var o in existingEntries) { 
                     if (o["HashID"] != null) {
                         if (o["HashID"] == this.HashID) {
@@ -523,7 +525,6 @@ namespace ListwarePlus.DataAggregation
                         }
                     }
                 }
-                isNewFile = true;
 
                 newObject["HashID"] = HashID;
                 newObject["SourcedFromRun"] = SourcedFromRun;
