@@ -11,6 +11,7 @@ namespace ListwarePlus.Windows
     {
         private SanityCheck Sanity = new SanityCheck();
         private bool toggleAll;
+        private bool suspiciousToggleAll;
         private bool save;
         public SanityChecksConfigureForm(SanityCheck scheck){
             // The config read later must hold both "critical" and "suspicious" groups. Indexing a
@@ -82,9 +83,9 @@ namespace ListwarePlus.Windows
                 RecommendedCheckedListBox.SetItemChecked(i, toggleAll);
             }
 
-            // This flag is shared by both toggle buttons and starts false, so the first click on
-            // either button unchecks its whole list. Every click flips the flag, so clicking one
-            // button changes what the other does next.
+            // Each toggle button has its own flag, which starts false, so the first click on
+            // either button unchecks its whole list and every click flips only that button's
+            // flag.
             toggleAll = (toggleAll) ? false : true;
         }
 
@@ -92,10 +93,10 @@ namespace ListwarePlus.Windows
         {
             for (int i = 0; i < SuspiciousCheckListBox.Items.Count; i++)
             {
-                SuspiciousCheckListBox.SetItemChecked(i, toggleAll);
+                SuspiciousCheckListBox.SetItemChecked(i, suspiciousToggleAll);
             }
 
-            toggleAll = (toggleAll) ? false : true;
+            suspiciousToggleAll = (suspiciousToggleAll) ? false : true;
         }
 
         private void saveButton_Click(object sender, EventArgs e)
