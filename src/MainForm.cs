@@ -452,7 +452,7 @@ namespace ListwarePlus
                 {
                     job.ClientName = clientTextBox.Text;
                     job.LicenseString = licenseTextBox.Text;
-                    job.getServiceOptions(options());
+                    job.setServiceOptions(options());
                 });
                 job.setTimeElapsed(watch.ElapsedMilliseconds);
                 job.UpdateCustomCounts();

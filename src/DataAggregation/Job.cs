@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Data.OleDb;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Text;
@@ -61,8 +60,7 @@ namespace ListwarePlus.DataAggregation
         {
             if (!File.Exists(fullPath))
             {
-                FileStream tempfile = File.Create(fullPath);
-                tempfile.Close();
+                File.Create(fullPath).Close();
                 using (StreamWriter sw = new StreamWriter(fullPath))
                 {
                     sw.Write("[\r\n]");
@@ -88,20 +86,17 @@ namespace ListwarePlus.DataAggregation
 
         public override string ToString()
         {
-            string jobString = "";
-            jobString += ServiceName + " Job Object{" + HashID + "}";
-            return jobString;
+            return ServiceName + " Job Object{" + HashID + "}";
         }
 
         public void setTimeElapsed(long timeInMS)
         {
             // Milliseconds become seconds, so 1500 gives "1.5" in the current culture's number
             // format.
-            string timeElapsed = (timeInMS / 1000.0).ToString();
-            TimeElapsed = timeElapsed;
+            TimeElapsed = (timeInMS / 1000.0).ToString();
         }
 
-        public void getServiceOptions(Dictionary<string,string> serviceOptions)
+        public void setServiceOptions(Dictionary<string,string> serviceOptions)
         {
             Options = serviceOptions;
         }
@@ -115,24 +110,24 @@ namespace ListwarePlus.DataAggregation
 
         public Dictionary<string, int> CountDeltas(Record inputRec, Record outputRec, HashSet<Tuple<string,string>> map)
         {
-            Dictionary<string, int> areaDeltas = new Dictionary<string, int>();
+            Dictionary<string, int> appendedDeltas = new Dictionary<string, int>();
             Dictionary<string, int> updatedDeltas = new Dictionary<string, int>();
-            Dictionary<string, int> recievedDeltas = new Dictionary<string, int>();
+            Dictionary<string, int> presentDeltas = new Dictionary<string, int>();
             Dictionary<string, int> missingDeltas = new Dictionary<string, int>();
-            Dictionary<string, int> failedDeltas = new Dictionary<string, int>();
+            Dictionary<string, int> totalDeltas = new Dictionary<string, int>();
 
             // Every mapped output header is seeded at zero before the four copies are taken, so
             // all five pools share one key set and the += steps below never hit a missing key.
             // Pairs that share an output header collapse into one key and add to the same counter.
             foreach (Tuple<string, string> pair in map) {
-                if (!failedDeltas.ContainsKey(pair.Item2)) {
-                    failedDeltas.Add(pair.Item2, 0);
+                if (!totalDeltas.ContainsKey(pair.Item2)) {
+                    totalDeltas.Add(pair.Item2, 0);
                 }
             }
-            areaDeltas = new Dictionary<string, int>(failedDeltas);
-            updatedDeltas = new Dictionary<string, int>(failedDeltas);
-            recievedDeltas = new Dictionary<string, int>(failedDeltas);
-            missingDeltas = new Dictionary<string, int>(failedDeltas);
+            appendedDeltas = new Dictionary<string, int>(totalDeltas);
+            updatedDeltas = new Dictionary<string, int>(totalDeltas);
+            presentDeltas = new Dictionary<string, int>(totalDeltas);
+            missingDeltas = new Dictionary<string, int>(totalDeltas);
 
             foreach (Tuple<string, string> pair in map) {
                 string beforeHeader;
@@ -151,13 +146,13 @@ namespace ListwarePlus.DataAggregation
                 // lacked one, when the output supplied one.
                 if (beforeHeader != "" && inputRec.fieldAndData.ContainsKey(beforeHeader) && inputRec.fieldAndData[beforeHeader].Trim() != "")
                 {
-                    recievedDeltas[afterHeader] += 1;
-                    failedDeltas[afterHeader] += 1;
+                    presentDeltas[afterHeader] += 1;
+                    totalDeltas[afterHeader] += 1;
                 }
                 else {
                     missingDeltas[afterHeader] += 1;
                     if (afterHeader != "" && outputRec.fieldAndData.ContainsKey(afterHeader) && outputRec.fieldAndData[afterHeader].Trim() != "") {
-                        failedDeltas[afterHeader] += 1;
+                        totalDeltas[afterHeader] += 1;
                     }
                 }
 
@@ -168,7 +163,7 @@ namespace ListwarePlus.DataAggregation
                     switch (Compare(beforeField, afterField, outputRec, afterHeader))
                     {
                         case Outcome.Appended:
-                            areaDeltas[afterHeader] += 1;
+                            appendedDeltas[afterHeader] += 1;
                             break;
                         case Outcome.NoChange:
                             continue;
@@ -189,7 +184,7 @@ namespace ListwarePlus.DataAggregation
                     switch (Compare(beforeField, afterField, outputRec))
                     {
                         case Outcome.Appended:
-                            areaDeltas[afterHeader] += 1;
+                            appendedDeltas[afterHeader] += 1;
                             break;
                         case Outcome.NoChange:
                             continue;
@@ -205,12 +200,12 @@ namespace ListwarePlus.DataAggregation
             List<string> stats = new List<string>() { "U", "A", "P", "NP", "T"};
             List<Dictionary<string, int>> statPools = new List<Dictionary<string, int>>();
             statPools.Add(updatedDeltas);
-            statPools.Add(areaDeltas);
-            statPools.Add(recievedDeltas);
+            statPools.Add(appendedDeltas);
+            statPools.Add(presentDeltas);
             statPools.Add(missingDeltas);
-            statPools.Add(failedDeltas);
+            statPools.Add(totalDeltas);
             int statPoolCounter = -1;
-            Dictionary<string, int> temp = new Dictionary<string, int>();
+            Dictionary<string, int> standardDeltas = new Dictionary<string, int>();
             foreach (Dictionary<string, int> d in statPools)
             {
                 statPoolCounter++;
@@ -218,19 +213,19 @@ namespace ListwarePlus.DataAggregation
                 {
                     if (AutoDetectInputs.Standardize.ContainsKey(k.Key.Replace("MD_", "").ToLower())) {
                         string standardAreaName = AutoDetectInputs.Standardize[k.Key.Replace("MD_", "").ToLower()];
-                        if (temp.ContainsKey(standardAreaName + "-" + stats[statPoolCounter]))
+                        if (standardDeltas.ContainsKey(standardAreaName + "-" + stats[statPoolCounter]))
                         {
-                            temp[standardAreaName + "-" + stats[statPoolCounter]] += k.Value;
+                            standardDeltas[standardAreaName + "-" + stats[statPoolCounter]] += k.Value;
                         }
                         else
                         {
-                            temp.Add(standardAreaName + "-" + stats[statPoolCounter], k.Value);
+                            standardDeltas.Add(standardAreaName + "-" + stats[statPoolCounter], k.Value);
                         }
                     }
                 }
             }
 
-            return temp;
+            return standardDeltas;
         }
 
         public enum Outcome
