@@ -95,7 +95,7 @@ namespace ListwarePlus.Reporting
                 // 25. totalRecords must not be zero. Decimal division by zero throws rather than
                 // producing infinity.
                 decimal[] 
-                    percentsArray = ds.data.Select(count => ((decimal) count / (decimal) totalRecords) * 100).ToArray();
+                    percentsArray = ds.data.Select(count => ((decimal) count / totalRecords) * 100).ToArray();
                     
                 // The totals are summed per column across all datasets. Index i collects the
                 // stacked height of bar i, and the first dataset fixes the starting length of the
@@ -220,8 +220,7 @@ namespace ListwarePlus.Reporting
             chartObject += this.indentLevels[4] + $"}}"; 
             chartObject += this.indentLevels[3] + $"}});";
             string scriptEnd = this.indentLevels[0] + "</script>";
-            string scriptElement = scriptStart + chartObject + scriptEnd;
-            return scriptElement;
+            return scriptStart + chartObject + scriptEnd;
         }
     }
     public abstract class SmartChart {
@@ -472,7 +471,7 @@ namespace ListwarePlus.Reporting
 					}
 					else
 					{
-						global_PS02_P += item.Value; ;
+						global_PS02_P += item.Value;
 					}
 
 					// Within PS01, PS20 is checked before PS22, so a key carrying both counts only
@@ -509,7 +508,7 @@ namespace ListwarePlus.Reporting
 					}
 					else
 					{
-						global_PE_P += item.Value; ;
+						global_PE_P += item.Value;
 					}
 				}
 				else if (isGlobal && item.Key.Contains("Phone-P"))
@@ -519,8 +518,8 @@ namespace ListwarePlus.Reporting
 			}
 
 			// get deltas
-			int per_addr_val_deltas;
-			Deltas.TryGetValue("Phone-A", out per_addr_val_deltas);
+			int per_phone_appended_deltas;
+			Deltas.TryGetValue("Phone-A", out per_phone_appended_deltas);
 
 			Source.Add("PS01", bucket06);
 			Source.Add("Phone-H", bucket22);
@@ -532,7 +531,7 @@ namespace ListwarePlus.Reporting
 
 			Source.Add("Phone-PV", global_PS02_P);
 			Source.Add("Phone-AV", global_PS02_PS00);
-			Source.Add("Phone-A", per_addr_val_deltas);
+			Source.Add("Phone-A", per_phone_appended_deltas);
 			// These three entries are kept for notes only and are not drawn in the chart.
 			NotesOnly.Add("Phone-PV");
 			NotesOnly.Add("Phone-AV");
@@ -607,13 +606,13 @@ namespace ListwarePlus.Reporting
 			{ // Personator
 				// get deltas
 
-				int per_email_invalid_deltas;
-				Deltas.TryGetValue("Email-T", out per_email_invalid_deltas);
-				int per_email_addr_val_deltas;
-				Deltas.TryGetValue("Email-A", out per_email_addr_val_deltas);
+				int per_email_deltas;
+				Deltas.TryGetValue("Email-T", out per_email_deltas);
+				int per_email_appended_deltas;
+				Deltas.TryGetValue("Email-A", out per_email_appended_deltas);
 
 				// For example, with Total 1000 and 800 email deltas, 200 are missing.
-				Source.Add("Email-M", Total - per_email_invalid_deltas);
+				Source.Add("Email-M", Total - per_email_deltas);
 
 				// The part of the valid emails that was not address-verified. For example, 500
 				// valid minus 120 verified gives 380.
@@ -622,7 +621,7 @@ namespace ListwarePlus.Reporting
 
 				Source.Add("Email-AV", global_ES01_V);
 				Source.Add("Email-AS", global_ES00_S);
-				Source.Add("Email-A", per_email_addr_val_deltas);
+				Source.Add("Email-A", per_email_appended_deltas);
 				NotesOnly.Add("Email-PV");
 				NotesOnly.Add("Email-PS");
 				NotesOnly.Add("Email-AV");
@@ -686,7 +685,7 @@ namespace ListwarePlus.Reporting
         public override void Calculate()
         {
             double UPLIFT_RES_THRESHOLD = .1;
-            double result50 = 0; // store total share of uplift results to compare against the threshold
+            double uplift_share = 0; // store total share of uplift results to compare against the threshold
             Dictionary<string, int> miscluster = new Dictionary<string, int>{
                 {"ES10", 0},
                 {"ES11", 0},
@@ -699,15 +698,15 @@ namespace ListwarePlus.Reporting
                     miscluster[kvp.Key] = kvp.Value;
                     // This is each code's share of Total. For example, 60 and 45 out of 1000 give
                     // 0.105, which passes the 0.1 threshold.
-                    result50 = result50 + (double)kvp.Value / Total;
-                };
+                    uplift_share = uplift_share + (double)kvp.Value / Total;
+                }
             }
             // only add if the threshold is met
-            if (result50 >= UPLIFT_RES_THRESHOLD)
+            if (uplift_share >= UPLIFT_RES_THRESHOLD)
             {
-                foreach (var squad in miscluster)
+                foreach (var code in miscluster)
                 {
-                    Source.Add(squad.Key, squad.Value);
+                    Source.Add(code.Key, code.Value);
                 }
             }
         }
@@ -846,7 +845,7 @@ namespace ListwarePlus.Reporting
             // count will mostly be preserved and accurate
             // actually no it won't, but combining their totals is basically overcounting by a factoring
             // of 3, and we want a lower bound of missed names. Sort of. Maybe not? 
-            int name_count_to_afuckin_eight = 0;
+            int name_count = 0;
             foreach (KeyValuePair<string, int> kvp in GroupResults)
             {
                 // The break counts each key at most once, even when it holds several name codes.
@@ -854,7 +853,7 @@ namespace ListwarePlus.Reporting
                 {
                     if (kvp.Key.Contains(n))
                     {
-                        name_count_to_afuckin_eight += kvp.Value;
+                        name_count += kvp.Value;
                         break; // exit the smaller loop, no need to keep checking for the same key
                     }
                 }
