@@ -33,7 +33,7 @@ namespace ListwarePlus.Windows
             this.fileInfoGroupBox = new System.Windows.Forms.GroupBox();
             this.applyFileButton = new System.Windows.Forms.Button();
             this.jobFolderTextBox = new System.Windows.Forms.TextBox();
-            this.label2 = new System.Windows.Forms.Label();
+            this.jobFolderLabel = new System.Windows.Forms.Label();
             this.fileTimestampTextBox = new System.Windows.Forms.TextBox();
             this.fileTimestampLabel = new System.Windows.Forms.Label();
             this.infileTextBox = new System.Windows.Forms.TextBox();
@@ -219,7 +219,7 @@ namespace ListwarePlus.Windows
             // 
             this.fileInfoGroupBox.Controls.Add(this.applyFileButton);
             this.fileInfoGroupBox.Controls.Add(this.jobFolderTextBox);
-            this.fileInfoGroupBox.Controls.Add(this.label2);
+            this.fileInfoGroupBox.Controls.Add(this.jobFolderLabel);
             this.fileInfoGroupBox.Controls.Add(this.fileTimestampTextBox);
             this.fileInfoGroupBox.Controls.Add(this.fileTimestampLabel);
             this.fileInfoGroupBox.Controls.Add(this.infileTextBox);
@@ -254,14 +254,14 @@ namespace ListwarePlus.Windows
             this.jobFolderTextBox.Size = new System.Drawing.Size(298, 13);
             this.jobFolderTextBox.TabIndex = 22;
             // 
-            // label2
+            // jobFolderLabel
             // 
-            this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point(9, 39);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(59, 13);
-            this.label2.TabIndex = 21;
-            this.label2.Text = "Job Folder:";
+            this.jobFolderLabel.AutoSize = true;
+            this.jobFolderLabel.Location = new System.Drawing.Point(9, 39);
+            this.jobFolderLabel.Name = "jobFolderLabel";
+            this.jobFolderLabel.Size = new System.Drawing.Size(59, 13);
+            this.jobFolderLabel.TabIndex = 21;
+            this.jobFolderLabel.Text = "Job Folder:";
             // 
             // fileTimestampTextBox
             // 
@@ -407,6 +407,6 @@ namespace ListwarePlus.Windows
         private System.Windows.Forms.Label inputColumnsLabel;
         private System.Windows.Forms.Label infileLabel;
         private System.Windows.Forms.TextBox jobFolderTextBox;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label jobFolderLabel;
     }
 }

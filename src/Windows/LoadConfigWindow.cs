@@ -146,10 +146,10 @@ namespace ListwarePlus.Windows
         {
             // Creates the folder when it is missing so GetFiles does not throw on first run; an
             // existing folder is left as is.
-            Directory.CreateDirectory(@directory);
+            Directory.CreateDirectory(directory);
             // Sorted by last write time, newest first, so the most recent save sits at the top of
             // the list; only the bare file name without ".json" is kept for display.
-            return Directory.GetFiles(@directory, "*.json").OrderByDescending(p => new FileInfo(p).LastWriteTime)
+            return Directory.GetFiles(directory, "*.json").OrderByDescending(p => new FileInfo(p).LastWriteTime)
                                                           .Select(Path.GetFileNameWithoutExtension)
                                                           .ToArray();
         }

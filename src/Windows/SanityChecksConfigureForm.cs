@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Security.Cryptography;
 using System.Windows.Forms;
 using ListwarePlus.Checks;
 
@@ -9,10 +8,9 @@ namespace ListwarePlus.Windows
 {
     public class SanityChecksConfigureForm : Form
     {
-        private SanityCheck Sanity = new SanityCheck();
-        private bool toggleAll;
+        private SanityCheck Sanity;
+        private bool recommendedToggleAll;
         private bool suspiciousToggleAll;
-        private bool save;
         public SanityChecksConfigureForm(SanityCheck scheck){
             // The config read later must hold both "critical" and "suspicious" groups. Indexing a
             // missing group throws.
@@ -53,15 +51,15 @@ namespace ListwarePlus.Windows
 
         private void CheckListBoxSelected(object sender, EventArgs e)
         {
-            CheckedListBox sendr = sender as CheckedListBox;
+            CheckedListBox listBox = sender as CheckedListBox;
             // Clearing the other list's selection below fires this handler again with index -1.
             // This return ends that second call.
-            if (sendr.SelectedIndex == -1)
+            if (listBox.SelectedIndex == -1)
                 return;
 
             String severity;
             // Only one list keeps a selection, so the details box always describes a single check.
-            if (sendr.Name == "RecommendedCheckedListBox"){
+            if (listBox.Name == "RecommendedCheckedListBox"){
                 this.SuspiciousCheckListBox.ClearSelected();
                 severity = "critical";
             }
@@ -71,22 +69,22 @@ namespace ListwarePlus.Windows
                 severity = "suspicious";
             }
             
-            this.DetailsGroupBox.Text = sendr.SelectedItem.ToString();
+            this.DetailsGroupBox.Text = listBox.SelectedItem.ToString();
             // The item text must be a key in the matching group, or the lookup throws.
-            this.InfoTextBox.Text = Sanity.config[severity][sendr.SelectedItem.ToString()].Description;
+            this.InfoTextBox.Text = Sanity.config[severity][listBox.SelectedItem.ToString()].Description;
         }
 
         private void recommendedToggleButton_Click(object sender, EventArgs e)
         {
             for (int i = 0; i < RecommendedCheckedListBox.Items.Count; i++)
             {
-                RecommendedCheckedListBox.SetItemChecked(i, toggleAll);
+                RecommendedCheckedListBox.SetItemChecked(i, recommendedToggleAll);
             }
 
             // Each toggle button has its own flag, which starts false, so the first click on
             // either button unchecks its whole list and every click flips only that button's
             // flag.
-            toggleAll = (toggleAll) ? false : true;
+            recommendedToggleAll = (recommendedToggleAll) ? false : true;
         }
 
         private void suspiciousToggleButton_Click(object sender, EventArgs e)
