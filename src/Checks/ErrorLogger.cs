@@ -75,7 +75,6 @@ namespace ListwarePlus.Checks
     {
         private List<ErrorLog> logs = new List<ErrorLog>();
         private string errorLogsPath;
-        string errorTableName = "ErrorLog";
         /// <summary>
         /// Static, so every ErrorLogger shares one lock, yet InitializeLogger replaces it on each
         /// call; AddErrorLog throws if it runs before the first InitializeLogger.

@@ -45,7 +45,6 @@ namespace ListwarePlus.Checks
         public bool stopPointOneFinished;
         public bool stopThread;
         private CsvReader csv;
-        private List<object> records;
         public int inputRecordCount { get; set; }
         public int outputRecordCount { get; set; }
         public string inputFile { get; set; }
@@ -66,7 +65,6 @@ namespace ListwarePlus.Checks
 
 
         private string errorConfig = @"Config\ErrorConfig.json";
-        private string errorLog = @"Checks\ErrorLog.json";
 
         /// <summary>
         /// Per service, transmission results that do not halt a run. The match is against the whole
@@ -247,7 +245,7 @@ namespace ListwarePlus.Checks
                                         // records, as bytes read over file length.
                                         if (record % 10000 == 0)
                                         {
-                                            worker.ReportProgress((int)(((float)bs.Position / (float)bs.Length) * 100));
+                                            worker.ReportProgress((int)(((float)bs.Position / bs.Length) * 100));
                                         }
                                         record++;
                                     }

@@ -44,7 +44,7 @@ namespace DataTool.Tests
             SanityCheck check = Scan("RecordID,Name\r\n1,\"Lee, Ann\"\r\n2,b\r\n");
             check.CheckForRecno(",");
             check.CheckForMDFields();
-            Assert.Empty(check.GetErrorNames().Where(check.GetAlert));
+            Assert.DoesNotContain(check.GetErrorNames(), check.GetAlert);
             Assert.Equal(2, check.inputRecordCount);
         }
 
