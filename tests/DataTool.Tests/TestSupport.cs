@@ -87,19 +87,26 @@ namespace DataTool.Tests
             }
         }
 
-        /// <summary>Answers the first modal dialog of type T that opens, on its own thread.</summary>
+        /// <summary>
+        /// Answers the first modal dialog of type T that opens, on its own thread, once the dialog's
+        /// message loop runs, as a user's click would be. Under Mono a dialog shows, and handles its
+        /// pending messages, before its modal loop starts.
+        /// </summary>
         public static void AnswerDialog<T>(Action<T> answer) where T : Form
         {
             new Thread(() =>
             {
-                T dialog = null;
+                bool answered = false;
                 Stopwatch watch = Stopwatch.StartNew();
-                while (dialog == null && watch.Elapsed < TimeSpan.FromSeconds(30))
+                while (!answered && watch.Elapsed < TimeSpan.FromSeconds(30))
                 {
                     Thread.Sleep(50);
-                    dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                    T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                    dialog?.Invoke(new Action(() =>
+                    {
+                        if (Application.MessageLoop) { answered = true; answer(dialog); }
+                    }));
                 }
-                dialog?.Invoke(new Action(() => answer(dialog)));
             }) { IsBackground = true }.Start();
         }
     }
